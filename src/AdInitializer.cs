@@ -1,0 +1,10 @@
+using UnityEngine; 
+
+/// <summary>
+/// Start has no body, so this component does nothing at runtime.
+/// </summary>
+public class AdInitializer : MonoBehaviour{
+  void Start() {
+
+  }
+}
