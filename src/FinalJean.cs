@@ -86,6 +86,11 @@ public class FinalJean : ElectricianBehavior
         // Base Update (stomp damage and jump cooldown) runs before the state logic, so this
         // frame's state changes take effect next frame.
         base.Update ();
+        // A Tackles shot that reaches it stuns it (the shot hits in its own LateUpdate, after this).
+        if (CheckTacklesProjectileHit ())
+        {
+            GetStunned ();
+        }
         if (!stunned)
         {
             //Trick player into thinking you're going to exit.

@@ -381,6 +381,7 @@ public class LevelManager : MonoBehaviour {
 		highScore = 0;
 		//Score saving
 		PlayerPrefs.SetInt("Score", score);
+		if(Data.instance) Data.instance.scores[Application.loadedLevel - 1] = score;
         Debug.Log("Supposed Score: " + score);
         Debug.Log("Final Score: " + PlayerPrefs.GetInt("Score", score));
 
