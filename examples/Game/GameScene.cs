@@ -21,8 +21,9 @@ public static class GameScene
 			veggies[i] = Shot (veg[i], "Projectiles", true, i == veg.Length - 1 ? 3 : 1, mask | LayerMask.GetMask ("Tackles")).transform;
 		}
 		GameObject shot = Shot ("Elecball", "Projectiles", false, 1, mask);
-		// Tackles spits and throws axes on the layer FinalJean and FinalPierre watch.
-		spit = Shot ("Tackles Spit", "TacklesProjectiles", false, 1, mask);
+		// Tackles spits and throws axes on the layer FinalJean and FinalPierre watch. The spit only
+		// stuns: a spit that hurt would end FinalJean through takeFriendlyDamage, which skips PlayerWon.
+		spit = Shot ("Tackles Spit", "TacklesProjectiles", false, 0, mask);
 		axe = Shot ("Tackles Axe", "TacklesProjectiles", true, 1, mask);
 		cageBits = new[] { Corpse ("Tackles", "Cage Bit 0"), Corpse ("Tackles", "Cage Bit 1") };
 		cagePieces = new[] { Corpse ("Tackles", "Cage Piece 0"), Corpse ("Tackles", "Cage Piece 1") };
