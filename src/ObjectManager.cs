@@ -85,12 +85,12 @@ public class ObjectManager : MonoBehaviour {
 
 	/// <summary>
 	/// Places and activates the first inactive copy of name; when every copy is in use the pool
-	/// grows by one.
+	/// grows by one. Copies destroyed meanwhile (expired coins) are passed over.
 	/// </summary>
 	public GameObject Spawn3D (string name, Vector3 position) {
 		GameObject spawned = null;
 		foreach (GameObject copy in copies[name]) {
-			if (!copy.activeSelf) {
+			if (copy && !copy.activeSelf) {
 				spawned = copy;
 				break;
 			}
