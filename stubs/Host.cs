@@ -407,10 +407,6 @@ namespace UnityEngine
 		public static float time { get { return (float)Host.time; } }
 		public static float deltaTime { get { return Host.deltaTime; } }
 		public static float timeScale { get { return Host.timeScale; } set { Host.timeScale = value; } }
-		public static float unscaledTime { get { return (float)Host.realClock; } }
-		public static float unscaledDeltaTime { get { return Host.frameDelta; } }
-		public static float realtimeSinceStartup { get { return (float)Host.realClock; } }
-		public static float fixedDeltaTime { get { return Host.fixedDelta; } set { Host.fixedDelta = value; } }
 		public static int frameCount { get { return Host.frame; } }
 	}
 
@@ -418,7 +414,6 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate = -1;
 		public static int loadedLevel { get { return Host.loadedLevel; } }
-		public static string loadedLevelName { get { return Host.SceneName; } }
 		public static int levelCount { get { return Host.SceneCount; } }
 
 		/// <summary>Takes effect at the end of the frame.</summary>
@@ -448,23 +443,13 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Emit(Host.Logs, message == null ? "Null" : message.ToString(), "log: "); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Host.Error(message == null ? "Null" : message.ToString()); }
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-		public int buildIndex;
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-		public static void LoadScene(int sceneBuildIndex) { Application.LoadLevel(sceneBuildIndex); }
-		public static Scene GetActiveScene() { return new Scene { name = Host.SceneName, buildIndex = Host.loadedLevel }; }
 	}
 }

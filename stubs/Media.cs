@@ -48,11 +48,9 @@ namespace UnityEngine
 		[NonSerialized] float _time;
 		[NonSerialized] bool playing;
 		public bool loop, mute;
-		public float volume = 1f;
 
 		/// <summary>A new clip stops the source and rewinds it.</summary>
 		public AudioClip clip { get { return _clip; } set { if (!ReferenceEquals(_clip, value)) { _clip = value; playing = false; _time = 0; } } }
-		public bool isPlaying { get { return playing; } }
 
 		/// <summary>Playback position; runs with real time while playing.</summary>
 		public float time
@@ -131,8 +129,6 @@ namespace UnityEngine
 	{
 		public static Color color;
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
 	public class WWW

@@ -58,24 +58,6 @@ namespace UnityEngine
 			if (Cloner.RootOf(target) is GameObject g) g.transform.root.gameObject.keep = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		/// <summary>Components (or GameObjects) of type T on active scene objects.</summary>
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var list = new List<T>();
-			foreach (GameObject g in Host.objects)
-			{
-				if (!g.activeInHierarchy) continue;
-				if (g is T tg) list.Add(tg);
-				foreach (Component c in g.comps) if (c is T tc) list.Add(tc);
-			}
-			return list.ToArray();
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -123,8 +105,6 @@ namespace UnityEngine
 			if (was != activeInHierarchy) Host.Propagate(this, !was);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		/// <summary>Adds [RequireComponent] types first; Awake+OnEnable at once on an active scene object.</summary>
@@ -158,19 +138,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			if (!activeInHierarchy) return default(T);
-			T t = GetComponent<T>();
-			if (t != null) return t;
-			foreach (Transform ch in _transform.children)
-			{
-				t = ch.go.GetComponentInChildren<T>();
-				if (t != null) return t;
-			}
-			return default(T);
-		}
-
 		public void SendMessage(string methodName) { Host.Send(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Host.Send(this, methodName, value, true); }
 
@@ -187,17 +154,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Host.objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in Host.objects) if (g.name == name && g.activeInHierarchy) return g;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -209,11 +165,9 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 
-		public bool CompareTag(string tag) { return go.tag == tag; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
@@ -239,8 +193,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -251,7 +203,7 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform _parent;
 		[NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -262,7 +214,6 @@ namespace UnityEngine
 		bool HasParent { get { return !ReferenceEquals(_parent, null); } }
 
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
 
 		/// <summary>World position: the parent's TransformPoint of the local position.</summary>
@@ -299,8 +250,6 @@ namespace UnityEngine
 
 		public Transform root { get { Transform t = this; while (!ReferenceEquals(t._parent, null)) t = t._parent; return t; } }
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
-
 		/// <summary>Re-parents; worldPositionStays keeps the world position, rotation and scale.</summary>
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
@@ -322,7 +271,6 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>Child by name; "a/b" walks down.</summary>
 		public Transform Find(string name)
@@ -337,8 +285,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
 	public class YieldInstruction { }

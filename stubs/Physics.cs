@@ -65,8 +65,6 @@ namespace UnityEngine
 
 		/// <summary>From the project's one fixed table; -1 for an unknown name.</summary>
 		public static int NameToLayer(string layerName) { return System.Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-
 		public static int GetMask(params string[] layerNames)
 		{
 			int m = 0;

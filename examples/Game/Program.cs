@@ -155,12 +155,7 @@ public static class Program
 				if (w [0] == "click") {
 					Click (w);
 				} else if (w [0] == "pref") {
-					int n;
-					if (int.TryParse (w [2], out n)) {
-						PlayerPrefs.SetInt (w [1], n);
-					} else {
-						PlayerPrefs.SetString (w [1], string.Join (" ", w.Skip (2)));
-					}
+					PlayerPrefs.SetInt (w [1], int.Parse (w [2]));
 				} else {
 					Console.WriteLine (Stamp () + "script: unknown command: " + e.line);
 				}
