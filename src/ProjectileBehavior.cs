@@ -34,24 +34,36 @@ public class ProjectileBehavior : MonoBehaviour {
 		source = src;
 	}
 
-	void FixedUpdate ()
+	protected virtual void FixedUpdate ()
 	{
 		transform.position = new Vector3 (transform.position.x + (goRight ? speed : -speed) * Time.deltaTime, transform.position.y, transform.position.z);
 	}
 
-	void LateUpdate ()
+	protected virtual void LateUpdate ()
 	{
-		Collider2D hit = Physics2D.OverlapArea (new Vector2 (transform.position.x - hitboxSize.x / 2, transform.position.y - hitboxSize.y / 2), new Vector2 (transform.position.x + hitboxSize.x / 2, transform.position.y + hitboxSize.y / 2), hitLayers);
-		if (hit && hit.tag != srcTag && hit.GetComponent<Character> ()) {
+		Character hit = CheckHit ();
+		if (hit) {
 			// The player dies of a "fireball"; an enemy's death pays the player as a kill does.
 			if (hit.tag == "Player") {
-				hit.GetComponent<Character> ().takeElectricDamage (damage);
+				hit.takeElectricDamage (damage);
 			} else {
-				hit.GetComponent<Character> ().takeFriendlyDamage (damage);
+				hit.takeFriendlyDamage (damage);
 			}
 			gameObject.SetActive (false);
 		} else if (Mathf.Abs (transform.position.x) > 14) {
 			gameObject.SetActive (false);
 		}
+	}
+
+	/// <summary>
+	/// The Character on hitLayers under the box, unless it carries the shooter's tag.
+	/// </summary>
+	protected Character CheckHit ()
+	{
+		Collider2D hit = Physics2D.OverlapArea (new Vector2 (transform.position.x - hitboxSize.x / 2, transform.position.y - hitboxSize.y / 2), new Vector2 (transform.position.x + hitboxSize.x / 2, transform.position.y + hitboxSize.y / 2), hitLayers);
+		if (hit && hit.tag != srcTag) {
+			return hit.GetComponent<Character> ();
+		}
+		return null;
 	}
 }

@@ -237,15 +237,9 @@ public static class GameScene
 	{
 		return Res ("Projectiles", Host.Prefab (() => {
 			GameObject g = Body (name, new Vector2 (0.5f, 0.5f), true, layer);
-			if (veggie) {
-				VegieBehavior v = g.AddComponent<VegieBehavior> ();
-				v.damage = damage;
-				v.hitLayers = mask;
-			} else {
-				ProjectileBehavior p = g.AddComponent<ProjectileBehavior> ();
-				p.damage = damage;
-				p.hitLayers = mask;
-			}
+			ProjectileBehavior p = veggie ? g.AddComponent<VegieBehavior> () : g.AddComponent<ProjectileBehavior> ();
+			p.damage = damage;
+			p.hitLayers = mask;
 			return g;
 		}));
 	}
