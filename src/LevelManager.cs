@@ -530,7 +530,7 @@ public class LevelManager : MonoBehaviour {
 						    "&picture="+Picture+
 						    "&name="+ReplaceSpace(Name)+
 						    "&caption="+ReplaceSpace(Caption)+
-						    "&description="+ReplaceSpace(Description)+
+						    "&description="+WWW.EscapeURL(Description)+
 						    "&redirect_uri=https://facebook.com/");
 	}
 	

@@ -47,6 +47,7 @@ namespace UnityEngine
 		AudioClip _clip;
 		[NonSerialized] float _time;
 		[NonSerialized] bool playing;
+		public bool isPlaying { get { return playing; } }
 		public bool loop, mute;
 
 		/// <summary>A new clip stops the source and rewinds it.</summary>
