@@ -122,11 +122,11 @@ public class FinalJean : ElectricianBehavior
                     // to the left; equal x sends no knockback.
                     if (player.transform.position.x < transform.position.x)
                     {
-                        player.SendMessage ("GetPunched", 4f);
+                        player.SendMessage ("GetPunched", -4f);
                     }
                     if (player.transform.position.x > transform.position.x)
                     {
-                        player.SendMessage ("GetPunched", -4f);
+                        player.SendMessage ("GetPunched", 4f);
                     }
                     if (SFXManager.instance)
                     {

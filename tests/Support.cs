@@ -34,6 +34,11 @@ public static class Play
 		return Host.Objects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<T> ()).FirstOrDefault (c => c != null);
 	}
 
+	public static T[] All<T> () where T : Component
+	{
+		return Host.Objects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<T> ()).Where (c => c != null).ToArray ();
+	}
+
 	public static GameObject Named (string name)
 	{
 		return Host.Objects.FirstOrDefault (o => o.name == name && o.activeInHierarchy);

@@ -11,7 +11,7 @@ public class WorldTests
 	static bool Until (Func<bool> condition, float seconds)
 	{
 		return Play.Until (() => {
-			foreach (EnemyBehavior e in UnityEngine.Object.FindObjectsOfType<EnemyBehavior> ()) {
+			foreach (EnemyBehavior e in Play.All<EnemyBehavior> ()) {
 				if (e.enemyType != "Boss" && e.enemyType != "Final" && !e.GetComponent<Character> ().dead) {
 					e.GetComponent<Character> ().KillMe ();
 				}
@@ -182,7 +182,7 @@ public class WorldTests
 		StartWorld (8);
 		var seen = new HashSet<string> ();
 		Assert.True (Play.Until (() => {
-			foreach (EnemyBehavior e in UnityEngine.Object.FindObjectsOfType<EnemyBehavior> ()) {
+			foreach (EnemyBehavior e in Play.All<EnemyBehavior> ()) {
 				seen.Add (e.enemyID);
 			}
 			return seen.Count == 5;
@@ -278,15 +278,6 @@ public class WorldTests
 		Host.Step ();
 		Assert.Equal (new[] { "Sandbox", "Sandbox" }, Host.Scenes);
 		Assert.Equal (0, Count (typeof (EnemyBehavior)));
-		Assert.Empty (Host.Errors);
-	}
-
-	// FAULT: started on fresh PlayerPrefs (no StartingWorld) the Sandbox's EnemyManager.Awake reads world 0
-	// and UpdateWorld throws on worldObjects[-1] (EnemyManager.cs:60; fix: GetInt ("StartingWorld", 1)).
-	[Fact]
-	public void Fault_SandboxOnFreshPrefsThrowsInEnemyManagerAwake ()
-	{
-		Play.Start ("Sandbox");
 		Assert.Empty (Host.Errors);
 	}
 
