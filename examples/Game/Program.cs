@@ -12,6 +12,7 @@ using UnityEngine;
 //   TIME key down KEY | TIME key up KEY          (KeyCode names: LeftArrow, Space, Escape ...)
 //   TIME touch begin ID X Y | TIME touch move ID X Y | TIME touch end ID   (screen pixels, y from the bottom)
 //   TIME click X Y | TIME click NAME              (NAME: an active object, clicked at its place, or a GUI item's text)
+//   TIME hover X Y | TIME hover NAME              (moves the mouse there without clicking)
 //   TIME pref KEY VALUE                           (PlayerPrefs; at time 0 before the first scene loads)
 //   TIME quit
 public static class Program
@@ -152,7 +153,7 @@ public static class Program
 			case "quit ":
 				return false;
 			default:
-				if (w [0] == "click") {
+				if (w [0] == "click" || w [0] == "hover") {
 					Click (w);
 				} else if (w [0] == "pref") {
 					PlayerPrefs.SetInt (w [1], int.Parse (w [2]));
@@ -176,7 +177,7 @@ public static class Program
 	{
 		float x;
 		if (w.Length == 3 && float.TryParse (w [1], NumberStyles.Float, Inv, out x)) {
-			Host.Click (Point (w, 1));
+			Target (w [0], Point (w, 1));
 			return;
 		}
 		string name = string.Join (" ", w.Skip (1));
@@ -184,11 +185,20 @@ public static class Program
 			.OrderBy (g => g.GetComponent<Collider2D> () ? 0 : 1).FirstOrDefault ();
 		Host.GuiItem item = Host.Gui.FirstOrDefault (i => i.text == name);
 		if (go == null && item != null) {
-			Host.Click (new Vector2 (item.rect.x + item.rect.width / 2, Screen.height - item.rect.y - item.rect.height / 2));
+			Target (w [0], new Vector2 (item.rect.x + item.rect.width / 2, Screen.height - item.rect.y - item.rect.height / 2));
 		} else if (go == null) {
 			Console.WriteLine (Stamp () + "script: no active object or GUI item named " + name);
 		} else {
-			Host.Click (Host.WorldToScreen (go.transform.position));
+			Target (w [0], Host.WorldToScreen (go.transform.position));
+		}
+	}
+
+	static void Target (string verb, Vector2 p)
+	{
+		if (verb == "hover") {
+			Host.MouseMove (p);
+		} else {
+			Host.Click (p);
 		}
 	}
 
@@ -220,13 +230,18 @@ public static class Program
 			if (t && t.enabled && t.text.Trim ().Length > 0) {
 				texts.Add (Show (t.text, t.color));
 			}
-			if (g.GetComponent<Character> () && !g.GetComponent<DeathAnimation> ()) {
+			Switch sw = g.GetComponent<Switch> ();
+			if (sw) {
+				texts.Add (g.name + (sw.isOn ? ":on" : ":off"));
+			}
+			FollowTarget ft = g.GetComponent<FollowTarget> ();
+			if (g.GetComponent<Character> () && !g.GetComponent<DeathAnimation> () || ft && ft.sprt.enabled) {
 				Vector3 p = g.transform.position;
-				alive.Add (g.name.Replace ("(Clone)", "") + "(" + p.x.ToString ("0.0", Inv) + "," + p.y.ToString ("0.0", Inv) + ")");
+				alive.Add (g.name.Replace ("(Clone)", "") + (ft ? " " + ft.anim.currentState : "") + "(" + p.x.ToString ("0.0", Inv) + "," + p.y.ToString ("0.0", Inv) + ")");
 			}
 		}
 		Camera cam = Camera.main;
-		string head = Stamp () + "[" + Host.SceneName + (cam ? " bg" + Hex (cam.backgroundColor) : "") + (Time.timeScale != 1 ? " timeScale " + Time.timeScale : "") + "] ";
+		string head = Stamp () + "[" + Host.SceneName + (cam ? " bg" + Hex (cam.backgroundColor) + " cam(" + cam.transform.position.x.ToString ("0.0", Inv) + "," + cam.transform.position.y.ToString ("0.0", Inv) + ")" : "") + (Time.timeScale != 1 ? " timeScale " + Time.timeScale : "") + "] ";
 		Console.WriteLine (head + string.Join (" ", texts)
 			+ (Host.Gui.Count > 0 ? " | gui: " + string.Join (" ", Host.Gui.Select (i => i.kind + " \"" + (i.text ?? "").Replace ("\n", "/") + "\"")) : ""));
 		if (alive.Count > 0) {
