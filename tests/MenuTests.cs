@@ -307,7 +307,7 @@ public class MenuTests
 		Assert.StartsWith ("https://www.facebook.com/dialog/feed?", urls [0]);
 		Assert.StartsWith ("http://twitter.com/intent/tweet?text=", urls [1]);
 		Assert.All (urls, u => Assert.Contains ("I took $" + score + " worth", u));
-		// The "#JumpingJean" of the text stays in the query instead of starting a fragment.
+		// The hashtag of the text stays in the query instead of starting a fragment.
 		System.Uri facebook = new System.Uri (Host.Urls [0]);
 		Assert.Equal ("", facebook.Fragment);
 		Assert.Contains ("&redirect_uri=", facebook.Query);
@@ -323,6 +323,6 @@ public class MenuTests
 		Host.Step ();
 		Assert.Single (Host.Urls);
 		Assert.StartsWith ("https://www.facebook.com/dialog/feed?app_id=", Host.Urls [0]);
-		Assert.Contains ("&name=Jumping%20Jean%20BETA&", Host.Urls [0]);
+		Assert.Contains ("&name=" + Play.Find<FacebookShare> ().Name.Replace (" ", "%20") + "&", Host.Urls [0]);
 	}
 }

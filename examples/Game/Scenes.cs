@@ -131,7 +131,6 @@ public static class Scenes
 		Label ("Text", "MUSIC", 5, -0.5f, sw.transform);
 
 		TitleScreen title = new GameObject ("Title Screen").AddComponent<TitleScreen> ();
-		Label ("Title", "JUMPING JEAN", 0, 3.8f);
 		Button ("Play", "PLAY", 0, 2.4f).animateText = true;
 		title.worldButtons = new Button[9];
 		for (int i = 0; i < 9; i++) {
