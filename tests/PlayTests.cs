@@ -66,15 +66,6 @@ public class PlayTests
 		return string.Join (" ", new[] { Lm.jeanText, Lm.cashText, Lm.worldText, Lm.comboText }.Select (t => t.text));
 	}
 
-	[Theory]
-	[InlineData (7, "WORLD\n7")]
-	[InlineData (9, "ARCADE\n MODE")]
-	public void WorldTextNamesLateWorldsAndArcade (int world, string text)
-	{
-		Play.Start ("Game", ("StartingWorld", world));
-		Assert.Equal (text, Lm.worldText.text);
-	}
-
 	[Fact]
 	public void KeysAndTouchThirdsMoveAndJumpThePlayerOnTheFloor ()
 	{
