@@ -9,10 +9,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -111,8 +109,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (r != null && GetComponent(r) == null) AddComponent(r);
+				if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			if (c is MonoBehaviour mb && !isAsset && Host.building == 0 && activeInHierarchy) Host.Wake(mb);
