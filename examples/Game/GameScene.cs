@@ -80,14 +80,8 @@ public static class GameScene
 		new GameObject ("Object Manager").AddComponent<ObjectManager> ();
 		Scenes.AudioManagers ();
 
-		GameObject player = Body ("Player", new Vector2 (1, 2), true, "Players");
-		player.tag = "Player";
-		player.transform.position = new Vector3 (0, -3, 0);
-		PlayerBehavior pb = player.AddComponent<PlayerBehavior> ();
-		pb.HP = pb.maxHP = pb.damage = 1;
-		pb.speed = 6;
-		pb.jumpInitVelocity = 18;
-		pb.playerGravity = -40;
+		PlayerBehavior pb = Player<PlayerBehavior> ();
+		GameObject player = pb.gameObject;
 		pb.deathModel = playerDeath;
 		pb.deathModelAlt = playerZapped;
 
@@ -211,6 +205,20 @@ public static class GameScene
 	}
 
 	/// <summary>A sprite with a box on a layer: the body of most things here.</summary>
+	/// <summary>The player standing on the floor at x 0 (the title player too).</summary>
+	public static T Player<T> () where T : PlayerBehavior
+	{
+		GameObject player = Body ("Player", new Vector2 (1, 2), true, "Players");
+		player.tag = "Player";
+		player.transform.position = new Vector3 (0, -3, 0);
+		T pb = player.AddComponent<T> ();
+		pb.HP = pb.maxHP = pb.damage = 1;
+		pb.speed = 6;
+		pb.jumpInitVelocity = 18;
+		pb.playerGravity = -40;
+		return pb;
+	}
+
 	public static GameObject Body (string name, Vector2 size, bool trigger, string layer)
 	{
 		GameObject g = new GameObject (name);

@@ -148,15 +148,7 @@ public static class Scenes
 		Art.Obj ("Entrance", new Vector3 (-11, -3, 0)).tag = "Entrance";
 		Art.Obj ("Exit", new Vector3 (8.5f, -3, 0)).tag = "Exit";
 
-		GameObject player = GameScene.Body ("Player", new Vector2 (1, 2), true, "Players");
-		player.tag = "Player";
-		player.transform.position = new Vector3 (0, -3, 0);
-		TitlePlayerBehavior tp = player.AddComponent<TitlePlayerBehavior> ();
-		tp.HP = tp.maxHP = tp.damage = 1;
-		tp.speed = 6;
-		tp.jumpInitVelocity = 18;
-		tp.playerGravity = -40;
-		title.titlePlayer = player;
+		title.titlePlayer = GameScene.Player<TitlePlayerBehavior> ().gameObject;
 
 		TitleEnemyManager tem = new GameObject ("Title Enemy Manager").AddComponent<TitleEnemyManager> ();
 		tem.enemies = new[] { TitleJean () };
