@@ -437,7 +437,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) { return Host.Resource(path); }
-		public static T Load<T>(string path) where T : Object { return Host.Resource(path) as T; }
 	}
 
 	public static class Debug
@@ -448,8 +447,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+	// The scripts import this namespace and call nothing in it.
 	public static class SceneManager
 	{
-		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
 	}
 }
