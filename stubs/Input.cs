@@ -6,19 +6,18 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		None = 0, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		RightShift = 303, LeftShift, RightControl, LeftControl, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+		RightArrow = 275, LeftArrow, Menu = 319
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
 		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 
@@ -36,7 +35,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Vector3 mousePosition { get { return mouse; } }
 
 		internal static void Queue(int kind, int id, Vector2 pos) { queue.Add((kind, id, pos)); }
@@ -57,7 +55,6 @@ namespace UnityEngine
 			{
 				Touch t = touchList[i];
 				t.phase = TouchPhase.Stationary;
-				t.deltaPosition = Vector2.zero;
 				touchList[i] = t;
 			}
 			bool clicked = false;
@@ -78,7 +75,6 @@ namespace UnityEngine
 				{
 					Touch t = touchList[ti];
 					if (t.phase == TouchPhase.Ended) break;
-					t.deltaPosition = pos - t.position;
 					t.position = pos;
 					if (t.phase != TouchPhase.Began) t.phase = TouchPhase.Moved;
 					touchList[ti] = t;
