@@ -61,7 +61,6 @@ public class BGMManager : MonoBehaviour
 	public void playOnce (int x)
 	{
 		GetComponent<AudioSource> ().loop = false;		//playOnce will play the track once, and return to the base track
-		GetComponent<AudioSource> ().clip = music [x];
 		GetComponent<AudioSource> ().time = 0;
 		GetComponent<AudioSource> ().PlayOneShot (music [x]);
 	}

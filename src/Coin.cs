@@ -60,6 +60,7 @@ public class Coin : MonoBehaviour {
 	{
 		startTime = Time.time;
 		wasThrown = false;
+		collectible = false;
 		pickedUp = false;
 	}
 

@@ -70,7 +70,7 @@ public class Ending : MonoBehaviour
             world++;
         }
 
-        // The flash lasts half of secs, here 3/48 / 2 ≈ 0.031 s, counted in 0.005 s waits.
+        // The flash lasts half of secs, here 3/48 / 2 ≈ 0.031 s, counted in frame time.
         StartCoroutine(Flash(3.0f / 48.0f));
     }
 
@@ -89,7 +89,7 @@ public class Ending : MonoBehaviour
     IEnumerator Flash(float secs)
     {
         whiteFlash.SetActive(true);
-        for (float elapsedTime = 0.0f; elapsedTime < secs / 2.0f; elapsedTime += 0.005f)
+        for (float elapsedTime = 0.0f; elapsedTime < secs / 2.0f; elapsedTime += Time.deltaTime)
         {
             yield return new WaitForSeconds(0.005f);
         }

@@ -553,8 +553,9 @@ public class EnemyManagerOld : MonoBehaviour
                 diffCounter = -1;
                 enemyCounter++;
                 // The loop condition is checked only at the top, so the player may have died
-                // during the waits. Progress is saved only while the player is alive.
-                if (LevelManager.instance.playerIsAlive)
+                // during the waits. Progress is saved only while the player is alive, and only
+                // ever raised.
+                if (LevelManager.instance.playerIsAlive && PlayerPrefs.GetInt("WorldsUnlocked") < enemyCounter)
                 {
                     // Holds the world just reached, e.g. 3 after clearing world 2.
                     PlayerPrefs.SetInt("WorldsUnlocked", enemyCounter);

@@ -27,7 +27,7 @@ public class Expiration : MonoBehaviour {
 	}
 
 	void Update(){
-		if (expirationTimer + expiration <= Time.time) {
+		if (deactivateOnly && expirationTimer + expiration <= Time.time) {
 			gameObject.SetActive(false);
 		}
 	}

@@ -160,6 +160,7 @@ public class FollowPlayer : MonoBehaviour {
 
     // Resets y to the value captured in Awake.
     transform.position = new Vector3(Mathf.Clamp(xPos, -xLimit, xLimit), yPos, zPos);
+    shaking = false;
   }
 
 

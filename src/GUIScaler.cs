@@ -17,8 +17,7 @@ public class GUIScaler : MonoBehaviour {
 
         Matrix4x4 rot = Matrix4x4.identity;
         rot.SetTRS( new Vector3( 1,1,1), Quaternion.identity, new Vector3(scale.x, scale.y, 1));
+        // The matrix stays set, so OnGUI calls in other scripts after this one draw scaled.
         GUI.matrix = rot;
-        // The matrix is reset at once, so OnGUI calls in other scripts draw unscaled.
-        GUI.matrix = Matrix4x4.identity;
     }
 }

@@ -241,9 +241,9 @@ public class LevelManager : MonoBehaviour {
 
     public void StopKillFX()
     {
-        // This restores timeScale to exactly 1, not to any earlier value, so a pause that starts
-        // during the hit-stop window is overridden.
-        Time.timeScale = 1f;
+        // This restores timeScale to exactly 1; a pause that started during the hit-stop window
+        // gets the 1 to restore on resume instead.
+        if (PauseMenu.instance && PauseMenu.instance.showMenu) PauseMenu.instance.currentTimescale = 1f; else Time.timeScale = 1f;
         flash.SetActive(false);
 
         SpawnKillWord(killPos);
@@ -472,9 +472,9 @@ public class LevelManager : MonoBehaviour {
         deathCount++;
         PlayerPrefs.SetInt("PlayerDeaths",deathCount);
 
-		// Both branches activate the same endingScreen.
+		// A world 8 death shows the beta end screen where one is assigned.
 		if(betaEndScreen && EnemyManager.instance.enemyCounter == 8 ) {
-			endingScreen.SetActive(true);
+			betaEndScreen.SetActive(true);
         }
 		else if(endingScreen) {
 			endingScreen.SetActive(true);

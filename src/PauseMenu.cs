@@ -23,7 +23,7 @@ public class PauseMenu : MonoBehaviour {
     private float originalWidth = 960f;
 	private float originalHeight = 540f;
 
-	private float currentTimescale = 1f;
+	public float currentTimescale = 1f;
 
 
 
@@ -112,9 +112,9 @@ public class PauseMenu : MonoBehaviour {
 	
 	// Pause when app gets switched in and out
 	void OnApplicationPause(){
-		// This does not check LevelManager for null, unlike Update, so in a scene without it this
-		// line throws. Pausing happens only mid-run, and not while the intro is showing.
-		if(!showMenu && LevelManager.instance.playerIsAlive && !LevelManager.instance.showIntro)	{
+		// As in Update, a scene without LevelManager pauses when it has the EnemySpawner. With
+		// LevelManager, pausing happens only mid-run, and not while the intro is showing.
+		if(!showMenu && (LevelManager.instance ? LevelManager.instance.playerIsAlive && !LevelManager.instance.showIntro : (bool)EnemySpawner.instance))	{
 			PauseResume();
 		}
 	}

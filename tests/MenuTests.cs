@@ -318,8 +318,11 @@ public class MenuTests
 	public void HighScoresShareButtonOpensTheFacebookDialog ()
 	{
 		Play.Start ("High Scores");
-		Assert.Contains (Host.Gui, g => g.kind == "Button" && g.text == "Share Score");
-		Host.Click (new Vector2 (480, 270));
+		// GUIScaler's 1024x768 layout scale is still set when the button draws.
+		Rect button = Host.Gui.Single (g => g.kind == "Button" && g.text == "Share Score").rect;
+		Assert.Equal (100 * 960f / 1024, button.width, 3);
+		Assert.Equal (50 * 540f / 768, button.height, 3);
+		Host.Click (new Vector2 (button.x + button.width / 2, 540 - button.y - button.height / 2));
 		Host.Step ();
 		Assert.Single (Host.Urls);
 		Assert.StartsWith ("https://www.facebook.com/dialog/feed?app_id=", Host.Urls [0]);

@@ -138,12 +138,17 @@ public class PlayTests
 		Assert.Equal (new[] { 100, 100 }, Host.Objects.Where (o => o.activeSelf && o.GetComponent<Coin> ()).Select (o => o.GetComponent<Coin> ().worth));
 		Assert.True (Play.Until (() => Lm.cashText.text == "CASH\n$200", 2));
 		Assert.Contains ("Gold Coin Pickup", Host.Sounds);
+		// Collected coins bounce once and go back to the pool.
+		Assert.True (Play.Until (() => Play.All<Coin> ().Length == 0, 2));
 		// In the air a Jean's 100 pays x2 and the combo goes to 3; landing puts it back to 1.
 		Host.KeyDown (KeyCode.Space);
 		Host.Run (0.2f);
 		Spawn ("Jean", P.position.x, P.position.y);
 		Host.Step ();
 		Assert.Equal ("COMBO\nx3", Lm.comboText.text);
+		// They come back from it not collectible until they land.
+		Assert.Equal (2, Play.All<Coin> ().Length);
+		Assert.All (Play.All<Coin> (), c => Assert.False (c.collectible));
 		Host.KeyUp (KeyCode.Space);
 		Assert.True (Play.Until (() => Lm.cashText.text == "CASH\n$400", 3));
 		Assert.Equal ("COMBO\nx1", Lm.comboText.text);
