@@ -25,6 +25,7 @@ public class BigPierce : ElectricianBehavior
         isExiting = false;
         Move("left");
         isKicking = false;
+        hasEntered = false;
         kickTime = 0;
         kickRestTime = 0;
     }

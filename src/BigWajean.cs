@@ -146,10 +146,8 @@ public class BigWajean : ElectricianBehavior
             if (isFalling)
             {
                 frameTime = 1000000f;
-                // Bounds come from the base class's falling, running and idle arrays, but the
-                // index goes into spritePunching. That array must be at least as long as each of
-                // those for the index to stay in range.
-                if (spriteFrame >= spriteFalling.Length)
+                // The index is bounded by spritePunching, the array it reads.
+                if (spriteFrame >= spritePunching.Length)
                 {
                     spriteFrame = 0;
                 }
@@ -159,7 +157,7 @@ public class BigWajean : ElectricianBehavior
             else if (isMoving)
             {
                 frameTime = 0.0833333f;
-                if (spriteFrame >= spriteRunning.Length)
+                if (spriteFrame >= spritePunching.Length)
                 {
                     spriteFrame = 0;
                 }
@@ -168,7 +166,7 @@ public class BigWajean : ElectricianBehavior
             else
             {
                 frameTime = 1000000f;
-                if (spriteFrame >= spriteIdle.Length)
+                if (spriteFrame >= spritePunching.Length)
                 {
                     spriteFrame = 0;
                 }
@@ -189,7 +187,7 @@ public class BigWajean : ElectricianBehavior
             {
                 frameTime = 1000000f;
                 // The same bounds rule applies here for spriteCharging.
-                if (spriteFrame >= spriteFalling.Length)
+                if (spriteFrame >= spriteCharging.Length)
                 {
                     spriteFrame = 0;
                 }
@@ -199,7 +197,7 @@ public class BigWajean : ElectricianBehavior
             else if (isMoving)
             {
                 frameTime = 0.0833333f;
-                if (spriteFrame >= spriteRunning.Length)
+                if (spriteFrame >= spriteCharging.Length)
                 {
                     spriteFrame = 0;
                 }
@@ -208,7 +206,7 @@ public class BigWajean : ElectricianBehavior
             else
             {
                 frameTime = 1000000f;
-                if (spriteFrame >= spriteIdle.Length)
+                if (spriteFrame >= spriteCharging.Length)
                 {
                     spriteFrame = 0;
                 }

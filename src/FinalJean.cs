@@ -456,10 +456,11 @@ public class FinalJean : ElectricianBehavior
         colorChangeTimer += Time.deltaTime;
         if (colorChangeTimer >= colorChangeTime)
         {
+            colorChangeTimer = 0;
             if (stunned)
             {
-                // Color channels are 0 to 1, so these large values are clamped by the renderer;
-                // 255 acts as full and 128 also as full.
+                // Color channels are 0 to 1, so 255 is clamped by the renderer to full; 128 is
+                // given as 128/255.
                 GetComponent<SpriteRenderer> ().color = new Color (255f, 255f, 255f);
             }
             else
@@ -471,13 +472,13 @@ public class FinalJean : ElectricianBehavior
                         GetComponent<SpriteRenderer> ().color = new Color (255f, 0f, 0f);
                         break;
                     case 2:
-                        GetComponent<SpriteRenderer> ().color = new Color (255f, 128f, 0f);
+                        GetComponent<SpriteRenderer> ().color = new Color (255f, 128f / 255f, 0f);
                         break;
                     case 3:
                         GetComponent<SpriteRenderer> ().color = new Color (255f, 255f, 0f);
                         break;
                     case 4:
-                        GetComponent<SpriteRenderer> ().color = new Color (128f, 255f, 0f);
+                        GetComponent<SpriteRenderer> ().color = new Color (128f / 255f, 255f, 0f);
                         break;
                     default: 
                         colorCounter = 0;

@@ -110,7 +110,7 @@ public class FinalJohn : ElectricianBehavior
 	{
 		if (Tackles.instance)
 		{
-			Tackles.instance.GetPunchedUpward(Mathf.Abs(player.transform.position.x - transform.position.x), 40);
+			Tackles.instance.GetPunchedUpward(Mathf.Abs(Tackles.instance.transform.position.x - transform.position.x), 40);
 		}
 	}
 	
@@ -372,7 +372,7 @@ public class FinalJohn : ElectricianBehavior
 			else if (facingLeft)
 			{
 				// PunchTacklesUpward ignores both arguments; it sends the horizontal distance
-				// between player and this enemy plus a fixed 40.
+				// between Tackles and this enemy plus a fixed 40.
 				PunchTacklesUpward(punchForce, -1*punchForce);
 			}
 		}
@@ -657,9 +657,8 @@ public class FinalJohn : ElectricianBehavior
 			
 			else 
 			{
-				// Facing left, the box runs from x + hitboxSize.x back to x - 3/4 of it, covering
-				// both sides.
-				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 2 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x*3/4, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Players"));
+				// Facing left, the box mirrors it, from x - hitboxSize.x to x - 3/4 of it.
+				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x - hitboxSize.x, transform.position.y + hitboxSize.y / 2 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x*3/4, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Players"));
 			}
 		}
 		
@@ -672,7 +671,7 @@ public class FinalJohn : ElectricianBehavior
 			
 			else 
 			{
-				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 4 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x*3/4, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Players"));
+				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x - hitboxSize.x, transform.position.y + hitboxSize.y / 4 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x*3/4, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Players"));
 			}
 		}
 		
@@ -714,7 +713,7 @@ public class FinalJohn : ElectricianBehavior
 			
 			else 
 			{
-				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 4), new Vector2 (transform.position.x - hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
+				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x - hitboxSize.x, transform.position.y + hitboxSize.y / 4), new Vector2 (transform.position.x - hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
 			}
 		}
 		
@@ -727,7 +726,7 @@ public class FinalJohn : ElectricianBehavior
 			
 			else 
 			{
-				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 2 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
+				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x - hitboxSize.x, transform.position.y + hitboxSize.y / 2 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
 			}
 		}
 		

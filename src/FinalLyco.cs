@@ -360,26 +360,26 @@ public class FinalLyco : ElectricianBehavior
             }
             this.GetComponent<SpriteRenderer>().sprite = spriteIdle[spriteFrame];
         }
-        // colorChangeTimer is never reset, so once it passes colorChangeTime the color advances
-        // every frame.
+        // colorChangeTimer restarts at each change, so the color advances once per colorChangeTime.
         colorChangeTimer += Time.deltaTime;
         //Near the peak of its jump, the electrician is colorful.
         if ((isFalling || isJumping) && Mathf.Abs(jumpVelocity) <= jumpInitVelocity * 0.75f)
         {
             if (colorChangeTimer >= colorChangeTime)
             {
+                colorChangeTimer = 0;
                 colorCounter++;
                 // Counter values 1..3 pick a color and any other value resets to 0, so one tick in
                 // every four keeps the previous color.
                 switch (colorCounter)
                 {
                     case 1:
-                        // Color channels are clamped to 0..1, so 255 and 128 both act as full
-                        // intensity here.
+                        // Color channels are clamped to 0..1, so 255 acts as full intensity here;
+                        // 128 is given as 128/255.
                         this.GetComponent<SpriteRenderer>().color = new Color(0, 255, 255, 1);
                         break;
                     case 2:
-                        this.GetComponent<SpriteRenderer>().color = new Color(0, 128, 255, 1);
+                        this.GetComponent<SpriteRenderer>().color = new Color(0, 128f / 255f, 255, 1);
                         break;
                     case 3:
                         this.GetComponent<SpriteRenderer>().color = new Color(255, 255, 255, 1);
@@ -393,11 +393,12 @@ public class FinalLyco : ElectricianBehavior
         //Otherwise, the electrician is blue and transparent.
         else if (colorChangeTimer >= colorChangeTime)
         {
+            colorChangeTimer = 0;
             colorCounter++;
             switch (colorCounter)
             {
                 case 1:
-                    this.GetComponent<SpriteRenderer>().color = new Color(0, 128, 255, 0.4f);
+                    this.GetComponent<SpriteRenderer>().color = new Color(0, 128f / 255f, 255, 0.4f);
                     break;
                 case 2:
                     this.GetComponent<SpriteRenderer>().color = new Color(0, 0, 255, 0.4f);
@@ -431,8 +432,7 @@ public class FinalLyco : ElectricianBehavior
             // half a unit to the side.
             bullet = Instantiate(projectile, new Vector3(this.transform.position.x + this.transform.localScale.x / 2 + projectile.localScale.x / 2, this.transform.position.y, 0), Quaternion.identity);
             bullet.SendMessage("SetSrcTag", this.tag);
-            // facingLeft is passed as the go-right flag.
-            bullet.SendMessage("setGoRight", facingLeft);
+            bullet.SendMessage("setGoRight", !facingLeft);
             bullet.SendMessage("setSource", this.transform);
         }
         else
@@ -440,7 +440,7 @@ public class FinalLyco : ElectricianBehavior
             Transform bullet;
             bullet = Instantiate(projectile, new Vector3(this.transform.position.x + this.transform.localScale.x / 2 - projectile.localScale.x / 2, this.transform.position.y, 0), Quaternion.identity);
             bullet.SendMessage("SetSrcTag", this.tag);
-            bullet.SendMessage("setGoRight", facingLeft);
+            bullet.SendMessage("setGoRight", !facingLeft);
             bullet.SendMessage("setSource", this.transform);
         }
     }

@@ -260,7 +260,7 @@ public class FinalPierre : ElectricianBehavior
 
                             // Tracking begins only once Tackles reaches x = 8.5 (within 0.15)
                             // while moving right; until then it only repositions.
-                            if (Mathf.Abs(Tackles.instance.transform.position.x - 8.5f) <= 0.15f && Tackles.instance.movingRight)
+                            if (Tackles.instance && Mathf.Abs(Tackles.instance.transform.position.x - 8.5f) <= 0.15f && Tackles.instance.movingRight)
                             {
                                 isTeleporting = true;
                                 Move("stop");
@@ -422,6 +422,7 @@ public class FinalPierre : ElectricianBehavior
         colorChangeTimer += Time.deltaTime;
         if (colorChangeTimer >= colorChangeTime)
         {
+            colorChangeTimer = 0;
             colorCounter++;
 
             switch (colorCounter)
@@ -434,7 +435,7 @@ public class FinalPierre : ElectricianBehavior
                     }
                 case 2:
                     {
-                        GetComponent<SpriteRenderer>().color = new Color(128, 255, 0);
+                        GetComponent<SpriteRenderer>().color = new Color(128f / 255f, 255, 0);
 
                         break;
                     }
@@ -446,7 +447,7 @@ public class FinalPierre : ElectricianBehavior
                     }
                 case 4:
                     {
-                        GetComponent<SpriteRenderer>().color = new Color(255, 128, 0);
+                        GetComponent<SpriteRenderer>().color = new Color(255, 128f / 255f, 0);
 
                         break;
                     }

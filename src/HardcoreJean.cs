@@ -68,6 +68,7 @@ public class HardcoreJean : ElectricianBehavior
     protected override void Initialize()
     {
         base.Initialize();
+        jeanState = AIState.Entering;
 
         // A random 0.25 to 0.75 window around x = -11 decides where the entry jump fires, so
         // spawns do not all jump at the same spot.

@@ -578,7 +578,7 @@ public class HardcoreJohn : ElectricianBehavior
             }
 
             // Any veggie still held while he is airborne is removed, so one never flies off with
-            // him after a jump.
+            // him after a jump, and none counts as readied for the next throw.
             if (isJumping || isFalling)
             {
                 playThrowAnimation = false;
@@ -587,6 +587,8 @@ public class HardcoreJohn : ElectricianBehavior
                     pendingVeggie.gameObject.SetActive(false);
                     pendingVeggie = null;
                 }
+                veggieReady = false;
+                readyTime = 0.0f;
             }
         }
         else if (!player.activeSelf)

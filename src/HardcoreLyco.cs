@@ -322,7 +322,7 @@ public class HardcoreLyco : ElectricianBehavior
             // each time since pooled bullets keep old state.
             bullet = (GameObject)ObjectManager.instance.Spawn2D(projectile.name, new Vector2(this.transform.position.x + this.transform.localScale.x / 2 + projectile.localScale.x / 2, this.transform.position.y)).transform.gameObject;
             bullet.SendMessage("SetSrcTag", this.tag);
-            bullet.SendMessage("setGoRight", facingLeft);
+            bullet.SendMessage("setGoRight", !facingLeft);
             bullet.SendMessage("setSource", this.transform);
         }
         else
@@ -330,7 +330,7 @@ public class HardcoreLyco : ElectricianBehavior
             GameObject bullet;
             bullet = (GameObject)ObjectManager.instance.Spawn2D(projectile.name, new Vector2(this.transform.position.x + this.transform.localScale.x / 2 - projectile.localScale.x / 2, this.transform.position.y)).transform.gameObject;
             bullet.SendMessage("SetSrcTag", this.tag);
-            bullet.SendMessage("setGoRight", facingLeft);
+            bullet.SendMessage("setGoRight", !facingLeft);
             bullet.SendMessage("setSource", this.transform);
         }
     }

@@ -302,8 +302,8 @@ public class HardcorePierce : ElectricianBehavior
 
         }
 
-        // This runs every frame while the player is inactive, so SwitchState keeps stopping
-        // movement until the boss reaches the exit.
+        // This runs every frame while the player is inactive, so SwitchState keeps the boss
+        // heading right; at the exit it jumps out.
         if(!player.activeSelf){
             SwitchState(AIState.Exiting);
         }
@@ -320,7 +320,7 @@ public class HardcorePierce : ElectricianBehavior
         switch(newState){
             case AIState.Exiting:
                 isKicking = false;
-                Move("stop");
+                Move("right");
                 break;
             
             case AIState.Entering:
@@ -371,7 +371,7 @@ public class HardcorePierce : ElectricianBehavior
         this.transform.position = newPos;
     }
     void TeleportAbovePlayer(){
-        this.transform.position = new Vector3(0f, 10f, 0f);
+        this.transform.position = new Vector3(player.transform.position.x, 10f, 0f);
     }
 
 

@@ -68,6 +68,7 @@ public class HardcorePierre : ElectricianBehavior
     protected override void Initialize()
     {
         base.Initialize();
+        jeanState = AIState.Entering;
         Move("left");
         // Random.Range with ints excludes the upper bound: 3 or 4 attacks, and 1 to 3 jumps.
         totalAttacks = Random.Range(3, 5);
@@ -492,21 +493,22 @@ public class HardcorePierre : ElectricianBehavior
             colorChangeTimer += Time.deltaTime;
             if (colorChangeTimer >= colorChangeTime)
             {
+                colorChangeTimer = 0;
                 colorCounter++;
 
                 switch (colorCounter)
                 {
                     case 1:
                         {
-                            // The Color components are floats in the 0..1 range, so values such as
-                            // 255 saturate; 128 and 255 both end up at full channel strength.
+                            // The Color components are floats in the 0..1 range, so 255 saturates to
+                            // full channel strength; 128 is given as 128/255.
                             GetComponent<SpriteRenderer>().color = new Color(0, 255, 0);
 
                             break;
                         }
                     case 2:
                         {
-                            GetComponent<SpriteRenderer>().color = new Color(128, 255, 0);
+                            GetComponent<SpriteRenderer>().color = new Color(128f / 255f, 255, 0);
 
                             break;
                         }
@@ -518,7 +520,7 @@ public class HardcorePierre : ElectricianBehavior
                         }
                     case 4:
                         {
-                            GetComponent<SpriteRenderer>().color = new Color(255, 128, 0);
+                            GetComponent<SpriteRenderer>().color = new Color(255, 128f / 255f, 0);
 
                             break;
                         }

@@ -182,15 +182,16 @@ public class SmallWajean : ElectricianBehavior
     }
 
     /// <summary>
-    /// The hitbox only points right, from 0.45 to 1 times hitboxSize.x, and reaches 0.25 below the
-    /// lower half-height, regardless of facing.
+    /// The hitbox points the way it faces, from 0.45 to 1 times hitboxSize.x, and reaches 0.25
+    /// below the lower half-height.
     /// </summary>
     bool CheckPunch()
     {
-        // Context to the right
+        // Context in front
+        float side = facingLeft ? -1 : 1;
         bool playerHit = (Physics2D.OverlapArea(
-                new Vector2(transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 2),
-                new Vector2(transform.position.x + hitboxSize.x * 0.45f, transform.position.y - hitboxSize.y / 2 - 0.25f),
+                new Vector2(transform.position.x + side * hitboxSize.x, transform.position.y + hitboxSize.y / 2),
+                new Vector2(transform.position.x + side * hitboxSize.x * 0.45f, transform.position.y - hitboxSize.y / 2 - 0.25f),
                 1 << LayerMask.NameToLayer("Players")));
 
         return playerHit;

@@ -139,6 +139,91 @@ public class WorldTests
 		Assert.Empty (Host.Errors);
 	}
 
+	[Theory]
+	[InlineData ("Hardcore Lyco")]
+	[InlineData ("Final Lyco")]
+	public void LycoShotsFlyTheWayItFaces (string name)
+	{
+		Play.Start ("Game", ("StartingWorld", 1));
+		Play.PassIntro ();
+		Play.Find<PlayerBehavior> ().isInvincible = true;
+		Character lyco = ObjectManager.instance.Spawn3D (name, new Vector3 (-11, -3, 0)).GetComponent<Character> ();
+		var shots = new Dictionary<ProjectileBehavior, (float x, bool right)> ();
+		for (int f = 0; f < 720; f++) {
+			Host.Step ();
+			// A shot back in the pool is new when it is fired again.
+			foreach (ProjectileBehavior done in shots.Keys.Where (k => !k.gameObject.activeSelf).ToList ()) {
+				shots.Remove (done);
+			}
+			foreach (ProjectileBehavior shot in Play.All<ProjectileBehavior> ()) {
+				if (!shots.ContainsKey (shot)) {
+					shots [shot] = (shot.transform.position.x, lyco.facingRight);
+				} else if (Mathf.Abs (shot.transform.position.x - shots [shot].x) > 1) {
+					Assert.Equal (shots [shot].right, shot.transform.position.x > shots [shot].x);
+				}
+			}
+		}
+		Assert.NotEmpty (shots);
+		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void PooledHardcoreJeanEntersAgainAndHardcorePierceLeavesWhenThePlayerDies ()
+	{
+		Play.Start ("Game", ("StartingWorld", 1));
+		Play.PassIntro ();
+		Play.Find<PlayerBehavior> ().isInvincible = true;
+		HardcoreJean jean = ObjectManager.instance.Spawn3D ("Hardcore Jean", new Vector3 (-11, -3, 0)).GetComponent<HardcoreJean> ();
+		System.Reflection.FieldInfo state = typeof (HardcoreJean).GetField ("jeanState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Assert.True (Play.Until (() => state.GetValue (jean).ToString () == "Balling", 5));
+		jean.KillMe ();
+		Host.Run (1);
+		Assert.Same (jean.gameObject, ObjectManager.instance.Spawn3D ("Hardcore Jean", new Vector3 (-11, -3, 0)));
+		Assert.Equal ("Entering", state.GetValue (jean).ToString ());
+
+		GameObject pierce = ObjectManager.instance.Spawn3D ("Hardcore Pierce", new Vector3 (11, -3, 0));
+		Host.Run (2);
+		Play.Find<PlayerBehavior> ().isInvincible = false;
+		Play.Find<PlayerBehavior> ().takeDamage (1);
+		Assert.True (Play.Until (() => !pierce.activeSelf, 5));
+		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void FinalJeanFlashesOncePerInterval ()
+	{
+		Play.Start ("Game", ("StartingWorld", 1));
+		Play.PassIntro ();
+		Play.Find<PlayerBehavior> ().isInvincible = true;
+		SpriteRenderer jean = ObjectManager.instance.Spawn3D ("Final Jean", new Vector3 (-11, -3, 0)).GetComponent<SpriteRenderer> ();
+		Host.Run (1);
+		Color last = jean.color;
+		int changes = 0;
+		for (int f = 0; f < 60; f++) {
+			Host.Step ();
+			changes += jean.color != last ? 1 : 0;
+			last = jean.color;
+		}
+		Assert.InRange (changes, 6, 10);
+		Assert.Empty (Host.Errors);
+	}
+
+	[Fact]
+	public void FinalJohnUppercutsTacklesByTacklesDistance ()
+	{
+		Play.Start ("Sandbox", ("StartingWorld", 1));
+		Play.PassIntro ();
+		Play.Find<PlayerBehavior> ().isInvincible = true;
+		Play.Find<PlayerBehavior> ().transform.position = new Vector3 (-8, -3, 0);
+		Transform john = ObjectManager.instance.Spawn3D ("Final John", new Vector3 (0, -2.5f, 0)).transform;
+		Host.Run (2);
+		Tackles.instance.transform.position = john.position + new Vector3 (1, 3.5f, 0);
+		Host.Step ();
+		// Sent by its distance to John, about 1; the player's would be about 18.
+		Assert.InRange (Tackles.instance.speed, 0.1f, 2);
+		Assert.Empty (Host.Errors);
+	}
+
 	// A shot from the pool, sent what its shooter sends it.
 	static GameObject Fire (string name, Vector2 at, string srcTag, bool right)
 	{
