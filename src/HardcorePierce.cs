@@ -100,8 +100,8 @@ public class HardcorePierce : ElectricianBehavior
         base.Update();
         switch(pierceState){
             case AIState.Exiting:
-                // Stops and jumps once it is within 0.25 of x = 8.5 or past it, so overshooting in
-                // one frame still triggers the exit.
+                // Jumps once it is within 0.25 of x = 8.5 or past it, so overshooting in one frame
+                // still triggers the exit; SwitchState below sends it on to the right.
                 if (Mathf.Abs(8.5f-this.transform.position.x)<0.25f || 8.5f < this.transform.position.x){ 
                     Move("stop");
                     Jump();

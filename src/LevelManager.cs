@@ -243,7 +243,8 @@ public class LevelManager : MonoBehaviour {
     {
         // This restores timeScale to exactly 1; a pause that started during the hit-stop window
         // gets the 1 to restore on resume instead.
-        if (PauseMenu.instance && PauseMenu.instance.showMenu) PauseMenu.instance.currentTimescale = 1f; else Time.timeScale = 1f;
+        if (PauseMenu.instance && PauseMenu.instance.showMenu) PauseMenu.instance.currentTimescale = 1f;
+        else Time.timeScale = 1f;
         flash.SetActive(false);
 
         SpawnKillWord(killPos);
