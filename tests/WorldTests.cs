@@ -144,9 +144,7 @@ public class WorldTests
 	[InlineData ("Final Lyco")]
 	public void LycoShotsFlyTheWayItFaces (string name)
 	{
-		Play.Start ("Game", ("StartingWorld", 1));
-		Play.PassIntro ();
-		Play.Find<PlayerBehavior> ().isInvincible = true;
+		StartWorld (1);
 		Character lyco = ObjectManager.instance.Spawn3D (name, new Vector3 (-11, -3, 0)).GetComponent<Character> ();
 		var shots = new Dictionary<ProjectileBehavior, (float x, bool right)> ();
 		for (int f = 0; f < 720; f++) {
@@ -170,9 +168,7 @@ public class WorldTests
 	[Fact]
 	public void PooledHardcoreJeanEntersAgainAndHardcorePierceLeavesWhenThePlayerDies ()
 	{
-		Play.Start ("Game", ("StartingWorld", 1));
-		Play.PassIntro ();
-		Play.Find<PlayerBehavior> ().isInvincible = true;
+		StartWorld (1);
 		HardcoreJean jean = ObjectManager.instance.Spawn3D ("Hardcore Jean", new Vector3 (-11, -3, 0)).GetComponent<HardcoreJean> ();
 		System.Reflection.FieldInfo state = typeof (HardcoreJean).GetField ("jeanState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		Assert.True (Play.Until (() => state.GetValue (jean).ToString () == "Balling", 5));
@@ -192,9 +188,7 @@ public class WorldTests
 	[Fact]
 	public void FinalJeanFlashesOncePerInterval ()
 	{
-		Play.Start ("Game", ("StartingWorld", 1));
-		Play.PassIntro ();
-		Play.Find<PlayerBehavior> ().isInvincible = true;
+		StartWorld (1);
 		SpriteRenderer jean = ObjectManager.instance.Spawn3D ("Final Jean", new Vector3 (-11, -3, 0)).GetComponent<SpriteRenderer> ();
 		Host.Run (1);
 		Color last = jean.color;
