@@ -110,7 +110,7 @@ public class FinalVera : ElectricianBehavior
 
 		if (!hasJumped)
 		{
-			if ((bool)player)
+			if (player)
 			{
 				if (Mathf.Abs(player.transform.position.x - transform.position.x) < 3.0f && !isFalling && !isJumping)
 				{
@@ -142,7 +142,7 @@ public class FinalVera : ElectricianBehavior
 				playerGravity = floatGravity;
 			}
 		}
-		if ((bool)player)
+		if (player)
 		{
 			if (!isFalling && !isJumping)
 			{
@@ -234,7 +234,7 @@ public class FinalVera : ElectricianBehavior
 					facingLeft = false;
 				}
 			}
-			else if ((bool)player)
+			else if (player)
 			{
 				// Once the glide timer runs out, a vegetable still being held is thrown before the
 				// timer restarts, so none is left floating.

@@ -57,7 +57,7 @@ public class HardcoreJean : ElectricianBehavior
         entrance = GameObject.FindWithTag("Entrance");
         // Registers a pool of 10 projectiles under the prefab's name; Shoot spawns by that same
         // name, so the prefab must be assigned before Awake runs.
-        ObjectManager.instance.AddNewObject(projectile.name, "Projectiles", (uint) 10, "Projectiles");
+        ObjectManager.instance.AddNewObject(projectile.name, "Projectiles", 10, "Projectiles");
     }
 
     protected override void Start()

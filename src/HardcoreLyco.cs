@@ -320,7 +320,7 @@ public class HardcoreLyco : ElectricianBehavior
             GameObject bullet;
             // Spawned from the pool rather than instantiated; the three messages set a fresh owner
             // each time since pooled bullets keep old state.
-            bullet = (GameObject)ObjectManager.instance.Spawn2D(projectile.name, new Vector2(this.transform.position.x + this.transform.localScale.x / 2 + projectile.localScale.x / 2, this.transform.position.y)).transform.gameObject;
+            bullet = ObjectManager.instance.Spawn2D(projectile.name, new Vector2(this.transform.position.x + this.transform.localScale.x / 2 + projectile.localScale.x / 2, this.transform.position.y)).transform.gameObject;
             bullet.SendMessage("SetSrcTag", this.tag);
             bullet.SendMessage("setGoRight", !facingLeft);
             bullet.SendMessage("setSource", this.transform);
@@ -328,7 +328,7 @@ public class HardcoreLyco : ElectricianBehavior
         else
         {
             GameObject bullet;
-            bullet = (GameObject)ObjectManager.instance.Spawn2D(projectile.name, new Vector2(this.transform.position.x + this.transform.localScale.x / 2 - projectile.localScale.x / 2, this.transform.position.y)).transform.gameObject;
+            bullet = ObjectManager.instance.Spawn2D(projectile.name, new Vector2(this.transform.position.x + this.transform.localScale.x / 2 - projectile.localScale.x / 2, this.transform.position.y)).transform.gameObject;
             bullet.SendMessage("SetSrcTag", this.tag);
             bullet.SendMessage("setGoRight", !facingLeft);
             bullet.SendMessage("setSource", this.transform);

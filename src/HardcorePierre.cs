@@ -591,7 +591,7 @@ public class HardcorePierre : ElectricianBehavior
         }
         else
         {
-            Transform newProjectile = (Transform)ObjectManager.instance.Spawn2D(projectile.name, new Vector3(transform.position.x + transform.localScale.x / 2f - projectile.localScale.x / 2f, transform.position.y, 0f)).transform;
+            Transform newProjectile = ObjectManager.instance.Spawn2D(projectile.name, new Vector3(transform.position.x + transform.localScale.x / 2f - projectile.localScale.x / 2f, transform.position.y, 0f)).transform;
             newProjectile.SendMessage("SetSrcTag", tag);
             newProjectile.SendMessage("setGoRight", facingRight);
             newProjectile.SendMessage("setSource", transform);

@@ -134,7 +134,7 @@ public class HardcoreVera : ElectricianBehavior
 
 		if (!hasJumped)
 		{
-			if ((bool)player)
+			if (player)
 			{
 				if (Mathf.Abs(player.transform.position.x - transform.position.x) < 3.0f && !isFalling && !isJumping)
 				{
@@ -191,7 +191,7 @@ public class HardcoreVera : ElectricianBehavior
 				playerGravity = floatGravity;
 			}
 		}
-		if ((bool)player)
+		if (player)
 		{
 			if (!hasTurned)
 			{
@@ -270,7 +270,7 @@ public class HardcoreVera : ElectricianBehavior
 					hasAttacked = false;
 				}
 			}
-			if ((bool)player)
+			if (player)
 			{
 				// When the glide timer runs out: throw any held vegetable, stop gliding only if
 				// the player is within 1.5 units, and fire an elec-ball if the cooldown allows.
@@ -473,7 +473,7 @@ public class HardcoreVera : ElectricianBehavior
 		veg.SendMessage("SetSrcTag", tag);
 		veg.SendMessage("setGoRight", facingRight);
 		veg.SendMessage("setSource", transform);
-		if ((bool)player)
+		if (player)
 		{
 			veg.SendMessage("SetSpeed", Mathf.Abs(player.transform.position.x - this.transform.position.x) * Random.Range(0.6f, 0.8f));
 		}
