@@ -747,7 +747,7 @@ public class EnemyManager : MonoBehaviour
         }
         else
         {   // if final world
-            while (interval > 0.05f)
+            while (interval > showInterval)
             {
                 Camera.main.backgroundColor = bossBackgroundColors[0];
                 worldObjects[0].SetActive(false);

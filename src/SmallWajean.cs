@@ -189,11 +189,9 @@ public class SmallWajean : ElectricianBehavior
     {
         // Context in front
         float side = facingLeft ? -1 : 1;
-        bool playerHit = (Physics2D.OverlapArea(
+        return Physics2D.OverlapArea(
                 new Vector2(transform.position.x + side * hitboxSize.x, transform.position.y + hitboxSize.y / 2),
                 new Vector2(transform.position.x + side * hitboxSize.x * 0.45f, transform.position.y - hitboxSize.y / 2 - 0.25f),
-                1 << LayerMask.NameToLayer("Players")));
-
-        return playerHit;
+                1 << LayerMask.NameToLayer("Players"));
     }
 }
