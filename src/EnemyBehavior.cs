@@ -59,17 +59,17 @@ public class EnemyBehavior : MonoBehaviour
 						// worths 10, 50, 100 gives two 100s and one 50.
 						for(int i=LevelManager.instance.coins.Length-1;i>=0;i--)
 						{
-							int numCoins=(int)Mathf.FloorToInt((float)(tempScore/LevelManager.instance.coins[i].worth));
+							int numCoins=Mathf.FloorToInt((float)(tempScore/LevelManager.instance.coins[i].worth));
 							tempScore-=numCoins*LevelManager.instance.coins[i].worth;
 							//Spawn numCoins of these
 							float offset = ((float)numCoins/2.0f-0.5f)*-1.0f;
 							for(int j=0;j<numCoins;j++)
 							{
-								Coin temp = LevelManager.instance.SpawnCoin(i,transform.position);
-								if(temp)
+								Coin coin = LevelManager.instance.SpawnCoin(i,transform.position);
+								if(coin)
 								{
-									temp.SetSpeed(offset+(float)j);
-									temp.Bounce();
+									coin.SetSpeed(offset+(float)j);
+									coin.Bounce();
 								}
 							}
 						}

@@ -674,10 +674,10 @@ public class EnemyManagerOld : MonoBehaviour
     //DEBUG - Draws red circles around the spawners
     void OnDrawGizmosSelected()
     {
-        foreach (Vector3 v3n in spawnPoints)
+        foreach (Vector3 spawnPoint in spawnPoints)
         {
             Gizmos.color = Color.red;
-            Gizmos.DrawSphere(v3n, 1);
+            Gizmos.DrawSphere(spawnPoint, 1);
         }
     }
 

@@ -693,14 +693,14 @@ public class FinalJohn : ElectricianBehavior
 	{
 		// Only the top band from 0.666 to 1 hitbox height counts for Tackles, so an upward punch
 		// needs Tackles above him.
-		bool playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x*1/2, transform.position.y + hitboxSize.y * 1/1 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x*1/2, transform.position.y + hitboxSize.y * 0.666f - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
+		bool tacklesCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x*1/2, transform.position.y + hitboxSize.y * 1/1 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x*1/2, transform.position.y + hitboxSize.y * 0.666f - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
 		
-		return playerCheck;
+		return tacklesCheck;
 	}
 	
 	bool checkTacklesPunch()
 	{
-		bool playerCheck = false;
+		bool tacklesCheck = false;
 		
 		if (isSliding)
 		{
@@ -708,12 +708,12 @@ public class FinalJohn : ElectricianBehavior
 			{
 				// The sliding Tackles boxes omit hitboxOffset.y on their top edge, unlike the
 				// others.
-				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 4), new Vector2 (transform.position.x + hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
+				tacklesCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 4), new Vector2 (transform.position.x + hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
 			}
 			
 			else 
 			{
-				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x - hitboxSize.x, transform.position.y + hitboxSize.y / 4), new Vector2 (transform.position.x - hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
+				tacklesCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x - hitboxSize.x, transform.position.y + hitboxSize.y / 4), new Vector2 (transform.position.x - hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
 			}
 		}
 		
@@ -721,16 +721,16 @@ public class FinalJohn : ElectricianBehavior
 		{
 			if (facingRight)
 			{
-				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 2 - hitboxOffset.y), new Vector2 (transform.position.x + hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
+				tacklesCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x + hitboxSize.x, transform.position.y + hitboxSize.y / 2 - hitboxOffset.y), new Vector2 (transform.position.x + hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
 			}
 			
 			else 
 			{
-				playerCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x - hitboxSize.x, transform.position.y + hitboxSize.y / 2 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
+				tacklesCheck = Physics2D.OverlapArea(new Vector2 (transform.position.x - hitboxSize.x, transform.position.y + hitboxSize.y / 2 - hitboxOffset.y), new Vector2 (transform.position.x - hitboxSize.x/2, transform.position.y - hitboxSize.y / 2 - hitboxOffset.y), 1 << LayerMask.NameToLayer("Tackles"));
 			}
 		}
 		
-		return playerCheck;
+		return tacklesCheck;
 	}
 	
 }

@@ -561,16 +561,16 @@ public class FinalPierre : ElectricianBehavior
     private bool CheckTacklesProjectiles()
     {
         // The search area runs from its centre to 3 units to the right, one hitbox tall.
-        bool hurtTacklesProjectiles = Physics2D.OverlapArea(
+        bool sawProjectile = Physics2D.OverlapArea(
             new Vector2(transform.position.x + 3f, transform.position.y - hitboxSize.y / 2f),
             new Vector2(transform.position.x, transform.position.y + hitboxSize.y / 2f),
             1 << LayerMask.NameToLayer("TacklesProjectiles"));
 
-        if (hurtTacklesProjectiles)
+        if (sawProjectile)
         {
             print("I saw a projectile.");
         }
 
-        return hurtTacklesProjectiles;
+        return sawProjectile;
     }
 }

@@ -764,19 +764,19 @@ public class Tackles : Character
         {
             // A projectile fired to the right spawns just past the boss's right edge at half its
             // height. The leftward case uses one-eighth of its height.
-            GameObject temp = ObjectManager.instance.Spawn2D(projectile.name, new Vector3(transform.position.x + transform.localScale.x / 2 + projectile.localScale.x / 2, transform.position.y + (transform.localScale.y / 2), 0));
+            GameObject shot = ObjectManager.instance.Spawn2D(projectile.name, new Vector3(transform.position.x + transform.localScale.x / 2 + projectile.localScale.x / 2, transform.position.y + (transform.localScale.y / 2), 0));
 
-            temp.SendMessage("SetSrcTag", tag + " Projectile");
-            temp.SendMessage("setGoRight", facingRight);
-            temp.SendMessage("setSource", transform);
+            shot.SendMessage("SetSrcTag", tag + " Projectile");
+            shot.SendMessage("setGoRight", facingRight);
+            shot.SendMessage("setSource", transform);
         }
         else
         {
-            GameObject temp = ObjectManager.instance.Spawn2D(projectile.name, new Vector3(transform.position.x + (transform.localScale.x / 2 + projectile.localScale.x * 0.5f), transform.position.y + (transform.localScale.y / 8), 0));
+            GameObject shot = ObjectManager.instance.Spawn2D(projectile.name, new Vector3(transform.position.x + (transform.localScale.x / 2 + projectile.localScale.x * 0.5f), transform.position.y + (transform.localScale.y / 8), 0));
 
-            temp.SendMessage("SetSrcTag", tag + " Projectile");
-            temp.SendMessage("setGoRight", facingRight);
-            temp.SendMessage("setSource", transform);
+            shot.SendMessage("SetSrcTag", tag + " Projectile");
+            shot.SendMessage("setGoRight", facingRight);
+            shot.SendMessage("setSource", transform);
             
         }
     }
@@ -785,19 +785,19 @@ public class Tackles : Character
     {
         // Axes always spawn 1.25 units to the left of the boss, matching the fixed left facing in
         // Broken.
-        GameObject temp = ObjectManager.instance.Spawn2D(axe.name, new Vector3(transform.position.x - 1.25f, transform.position.y + (transform.localScale.y/4), 0));
+        GameObject thrownAxe = ObjectManager.instance.Spawn2D(axe.name, new Vector3(transform.position.x - 1.25f, transform.position.y + (transform.localScale.y/4), 0));
 
-        temp.SendMessage("SetSrcTag", tag);
-        temp.SendMessage("setGoRight", facingRight);
-        temp.SendMessage("setSource", transform);
+        thrownAxe.SendMessage("SetSrcTag", tag);
+        thrownAxe.SendMessage("setGoRight", facingRight);
+        thrownAxe.SendMessage("setSource", transform);
         if (player.activeSelf)
-            temp.SendMessage("SetSpeed", Mathf.Abs(player.transform.position.x - transform.position.x)*Random.Range(0.6f, 0.8f));
+            thrownAxe.SendMessage("SetSpeed", Mathf.Abs(player.transform.position.x - transform.position.x)*Random.Range(0.6f, 0.8f));
 
-        if (temp.GetComponent<VegieBehavior>())
+        if (thrownAxe.GetComponent<VegieBehavior>())
         {
             if (player.activeSelf)
-                temp.SendMessage("SetSpeed", Mathf.Abs(player.transform.position.x - transform.position.x)*Random.Range(0.6f, 0.8f));
-            temp.SendMessage("Throw");
+                thrownAxe.SendMessage("SetSpeed", Mathf.Abs(player.transform.position.x - transform.position.x)*Random.Range(0.6f, 0.8f));
+            thrownAxe.SendMessage("Throw");
         }
     }
 
